@@ -1,0 +1,54 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class DetectObstacleByRay : MonoBehaviour
+{
+    public float DetectDistance;
+
+    public static bool haveObstacle_forward = false;
+
+    public static bool haveObstacle_back = false;
+
+    public static bool haveObstacle_left = false;
+    
+     public static bool haveObstacle_right = false;
+
+    public List<string> DetectLayerList;
+
+    private LayerMask layerMask;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        layerMask = LayerMask.GetMask(DetectLayerList.ToArray());
+
+        //正方向射线
+        var ray = new Ray(transform.position + new Vector3(0, 1, 0), transform.forward);
+        Debug.DrawRay(ray.origin, ray.direction * DetectDistance, Color.green);
+        RaycastHit hitRaycast;
+        haveObstacle_forward=  Physics.Raycast(ray, out hitRaycast, DetectDistance, layerMask);
+
+        //后方向射线
+        var rayback = new Ray(transform.position + new Vector3(0, 1, 0), -transform.forward);
+        Debug.DrawRay(rayback.origin, rayback.direction * DetectDistance, Color.red);
+        RaycastHit hitRaycast1;
+        haveObstacle_back = Physics.Raycast(rayback, out hitRaycast1, DetectDistance, layerMask);
+
+        //左方向射线
+        var rayleft = new Ray(transform.position + new Vector3(0, 1, 0),Quaternion.Euler(0, -90, 0) * transform.forward);
+        Debug.DrawRay(rayleft.origin, rayleft.direction * DetectDistance, Color.blue);
+        RaycastHit hitRaycast2;
+        haveObstacle_left = Physics.Raycast(rayleft,out hitRaycast2,DetectDistance, layerMask);
+
+        //右方向射线
+        var rayright = new Ray(transform.position+new Vector3(0, 1, 0),Quaternion.Euler(0, 90, 0) * transform.forward);
+        Debug.DrawRay(rayright.origin, rayright.direction * DetectDistance, Color.yellow);
+        RaycastHit hitRaycast3;
+        haveObstacle_right = Physics.Raycast(rayright,out hitRaycast3,DetectDistance,layerMask);
+    }
+}

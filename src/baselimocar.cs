@@ -1,0 +1,179 @@
+using System.Collections.Generic;
+using System.Linq;
+using Unity.MLAgents;
+using Unity.MLAgents.Actuators;
+using Unity.MLAgents.Sensors;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+using Random = UnityEngine.Random;
+
+
+
+public class baselimocar : Agent
+{   
+    private LimoCarController limocar;
+    protected bool targetcollid;
+    protected bool wallcollid;
+    public Transform Target;
+    private float carspeed;
+    private float carsteer;
+    public Obs_Gener Obs_Gener;
+
+    [Tooltip("绘制小车即时速度的滚动条")]
+    public Scrollbar SpeedScrollbar;
+    
+    [Tooltip("绘制小车即时方向的滚动条")]
+    public Scrollbar DirectionScrollbar;
+    
+    // Start is called before the first frame update
+    void Start()
+    {
+        limocar = GetComponent<LimoCarController>();
+        noCollisionObjs.AddRange(Obs_Gener.Obstacles);
+    }
+
+    public override void OnEpisodeBegin()
+    {
+        transform.localPosition = new Vector3(-0.35f,0.5f,-6.23f);
+        Target.localPosition = new Vector3(-7.26F,0.5f,2.72f);
+
+    }
+ 
+
+
+    public override void CollectObservations(VectorSensor sensor)
+    {   
+        
+        sensor.AddObservation(Target.localPosition);
+        sensor.AddObservation(transform.localPosition);
+        
+
+    }
+
+    //OnActionReceived()
+
+    public override void OnActionReceived(ActionBuffers actions)
+
+    {
+
+        float distanceToTarget = Vector3.Distance(transform.localPosition,Target.localPosition);
+        Vector3 toward = transform.forward;
+        Vector3 toTarget = (Target.localPosition - transform.localPosition);
+        float angle = Mathf.Acos(Vector3.Dot(toward.normalized, toTarget.normalized));
+        angle *= (360 / 3.1415927f / 2f);
+
+
+
+       
+        
+        Debug.Log("angle:" + (angle / 180f).ToString());
+
+        float normalizedDistance = distanceToTarget / 18f;
+
+
+        if (targetcollid)
+        {
+            AddReward(10f);
+            EndEpisode();
+        }
+        if (wallcollid)
+        {
+            AddReward(-1);
+            EndEpisode();
+        }
+        
+        carspeed = actions.ContinuousActions[0];
+        carsteer = actions.ContinuousActions[1];
+        Debug.Log("steer1111111111"+carsteer.ToString());
+        limocar.limocarmove(carspeed*100f,carsteer*0.5f);
+        SpeedScrollbar.value =(carspeed*100f+1f)/2f;
+        DirectionScrollbar.value =(carsteer*0.5f+1f)/2f;
+        
+    }
+    
+    //碰撞回调函数
+            void OnCollisionEnter(Collision collision)
+        {   
+            if (collision.gameObject.CompareTag("wall"))
+            {   
+                wallcollid = true;
+            }
+
+            if (collision.gameObject.CompareTag("target"))
+            {
+                targetcollid = true;
+            }
+
+
+        }
+        void OnCollisionExit(Collision collision)
+        {    
+            if (collision.gameObject.CompareTag("wall"))
+            {   
+                wallcollid = false;
+            }
+
+             if (collision.gameObject.CompareTag("target"))
+            {
+                targetcollid = false;
+            }
+
+        }
+
+    public override void Heuristic(in ActionBuffers actionsOut)
+    {   
+        float horizontalInput = Input.GetAxis("Horizontal");
+        float speed = Input.GetAxis("Vertical");
+        ActionSegment<float> continuousActions = actionsOut.ContinuousActions;
+        
+        continuousActions[0] = speed;
+        continuousActions[1] = horizontalInput;
+
+    }
+
+
+    private List<GameObject> noCollisionObjs = new List<GameObject>();
+    
+    // 随机位置
+    public Vector2 SpawnSize = new Vector2(11, 11);
+
+    private void RandomSetObject(GameObject obj)
+    {
+        obj.transform.rotation = Quaternion.Euler(new Vector3(0, Random.Range(0, 360)));
+
+        var noCollisionBounds = noCollisionObjs.Where(p => p != obj)
+            .Select(p => new Bounds(p.transform.localPosition, Utils1.GetBoundsByCollider(p).size));
+        var hasCollid = true;
+        do
+        {
+            obj.transform.localPosition =
+                Utils1.SquareRandomXZPosition(SpawnSize.x, SpawnSize.y, obj.transform.localPosition.y);
+
+            var newBounds = new Bounds(obj.transform.localPosition, Utils1.GetBoundsByCollider(obj).size);
+            hasCollid = noCollisionBounds.Any(p => p.Intersects(newBounds));
+        } while (hasCollid);   
+    }
+
+    
+    protected virtual void GenerateObstacles()
+    {
+
+        // 随机障碍物数量
+        var activeObsCount = Random.Range(3, Obs_Gener.Obstacles.Count + 1);
+        for (int i = 0; i < activeObsCount; i++)
+        {
+            RandomSetObject(Obs_Gener.Obstacles[i]);
+        }
+
+        // 移出其余障碍物
+        for (int i = activeObsCount; i < Obs_Gener.Obstacles.Count; i++)
+        {
+            var obstacle = Obs_Gener.Obstacles[i];
+            obstacle.transform.position = new Vector3(1000, obstacle.transform.position.y, 1000);
+        }
+    }
+
+
+   
+}

@@ -1,0 +1,80 @@
+using Unity.MLAgents;
+using Unity.MLAgents.Actuators;
+using Unity.MLAgents.Sensors;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Serialization;
+using Random = UnityEngine.Random;
+
+public class dynamiccar : MonoBehaviour
+{
+    public float speed = 1;
+    private LimoCarController limocar;
+    public Vector3[] Target;
+
+    private int i;
+    // Start is called before the first frame update
+    void Start()
+    {
+        limocar = GetComponent<LimoCarController>();
+        transform.localPosition = new Vector3(-7.17f,0.5f,0.773f);
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        float distan = Vector3.Distance(limocar.transform.position, Target[i]);
+        Debug.Log("distancexxxxxxxxxxxxxxxxxxxxxxxx"+ distan.ToString());
+        Move2Positon(Target[i]);
+
+        if (distan < 1.5f)
+        {   i++;
+            
+           
+        }
+
+        Debug.Log("reach999999999999999999999999999999999"+i.ToString()+"position");
+
+    }
+
+    void Move2Positon(Vector3 position)
+    {
+        
+
+        Vector3 to = limocar.transform.position - position;
+        //先求出转身角度
+
+        float angle = Vector3.SignedAngle(limocar.transform.forward, -to , Vector3.up);
+        
+
+        float distance = Vector3.Distance(limocar.transform.position, position);
+        if (Mathf.Abs(angle) > 5f)
+        {
+            Trun2Target(angle);
+            Debug.Log("6666666666666666666666"+angle.ToString());
+
+        }
+        else
+        {
+            limocar.limocarmove(0,0);
+        }
+
+        //转身到目标角
+        void Trun2Target(float angle)
+        {   
+           
+
+             limocar.limocarmove(speed, angle /45f);
+
+
+
+
+        }
+        
+
+        
+    }
+
+
+
+    }
