@@ -37,6 +37,7 @@ public class baselimocar : Agent
     {
         transform.localPosition = new Vector3(-0.35f,0.5f,-6.23f);
         Target.localPosition = new Vector3(-7.26F,0.5f,2.72f);
+        GenerateObstacles();
 
     }
  

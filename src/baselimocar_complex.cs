@@ -38,6 +38,7 @@ public class baselimocar_complex : Agent
     {   
         transform.localPosition = new Vector3(Random.Range(-5.3f,5.58f),0f,Random.Range(-4.49f,3.74f));
         Target.localPosition = new Vector3(Random.Range(-4.85f,5.16f),0f,Random.Range(-5.12f,4.86f));
+        GenerateObstacles();
 
         
     }

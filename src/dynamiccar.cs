@@ -32,6 +32,7 @@ public class dynamiccar : MonoBehaviour
             
            
         }
+        if (i == Target.Length) i = 0;
 
         Debug.Log("reach999999999999999999999999999999999"+i.ToString()+"position");
 

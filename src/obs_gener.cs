@@ -9,6 +9,11 @@ public class Obs_Gener : MonoBehaviour
     // 存储障碍物信息（内部使用）
     [HideInInspector] public List<GameObject> Obstacles = new List<GameObject>();
 
+    void Awake()
+    {
+        GenerateObstacles();
+    }
+
     // 生成障碍物
     public void GenerateObstacles()
     {
