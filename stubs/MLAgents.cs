@@ -16,6 +16,8 @@ namespace Unity.MLAgents
         List<float> observations = new List<float>();
 
         public int CompletedEpisodes { get; private set; }
+        // what a trainer would be sent: each completed episode's cumulative reward
+        public readonly List<float> EpisodeRewards = new List<float>();
 
         public virtual void OnEpisodeBegin() { }
         public virtual void CollectObservations(VectorSensor sensor) { }
@@ -29,6 +31,7 @@ namespace Unity.MLAgents
         public void EndEpisode()
         {
             CompletedEpisodes++;
+            EpisodeRewards.Add(cumulativeReward);
             cumulativeReward = 0;
             OnEpisodeBegin();
         }
