@@ -20,6 +20,7 @@ public class DepthCamera : MonoBehaviour
     void Update()
     {
         Texture2D texture = Utils.RTImage(cam,width,height);
+        Destroy(raw_image.texture);
         raw_image.texture=texture;
         fine_image=texture.EncodeToPNG();
     }

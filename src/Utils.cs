@@ -22,6 +22,8 @@ public static class Utils
         // 恢复原来的设置
         cam.targetTexture = oldTarget;
         RenderTexture.active = oldActive;
+        // 用完即销毁，免得显存越积越多
+        Object.Destroy(rt);
         return image;
     }
 }

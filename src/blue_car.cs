@@ -94,7 +94,7 @@ public class blue_car : MonoBehaviour
         }
         else
         {
-            limocar.limocarmove(0, 0);
+            limocar.limocarmove(speed, 0);
         }
 
         //转身到目标角

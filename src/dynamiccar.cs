@@ -57,7 +57,7 @@ public class dynamiccar : MonoBehaviour
         }
         else
         {
-            limocar.limocarmove(0,0);
+            limocar.limocarmove(speed,0);
         }
 
         //转身到目标角

@@ -129,6 +129,11 @@ public class JobTests
         blue.Target = new[] { new Vector3(0, 0.5f, 3), new Vector3(3, 0.5f, 3), new Vector3(3, 0.5f, 0) };
         Assert.Equal(new[] { 0, 1 }, Visits(blue, blue.Target, 0.5f, 600).Take(2));
 
+        blue = NewCar(Vector3.zero).AddComponent<blue_car>();   // lined up with its waypoint it drives on
+        blue.initposition = new Vector3(0, 0.5f, 0);
+        blue.Target = new[] { new Vector3(0, 0.5f, 3), new Vector3(3, 0.5f, 3) };
+        Assert.Equal(new[] { 0 }, Visits(blue, blue.Target, 0.5f, 600).Take(1));
+
         blue = NewCar(Vector3.zero).AddComponent<blue_car>();
         blue.transform.rotation = Quaternion.Euler(0, -10, 0);
         blue.initposition = new Vector3(0, 0.5f, 0);
@@ -148,6 +153,10 @@ public class JobTests
         var dynamic = NewCar(Vector3.zero).AddComponent<dynamiccar>();
         dynamic.Target = new[] { new Vector3(-4, 0.5f, 1), new Vector3(-7, 0.5f, 4) };
         Assert.Equal(new[] { 0, 1, 0 }, Visits(dynamic, dynamic.Target, 1.5f, 1500).Take(3));
+
+        dynamic = NewCar(Vector3.zero).AddComponent<dynamiccar>();   // lined up with its waypoint it drives on
+        dynamic.Target = new[] { new Vector3(-7.17f, 0.5f, 4), new Vector3(-4, 0.5f, 6) };
+        Assert.Equal(new[] { 0 }, Visits(dynamic, dynamic.Target, 1.5f, 300).Take(1));
     }
 
     [Fact]
@@ -223,6 +232,9 @@ public class JobTests
         Assert.Equal((64, 48), (png[18] << 8 | png[19], png[22] << 8 | png[23]));
         Assert.Null(cam.targetTexture);   // the camera's target and the active texture are left as they were
         Assert.Null(RenderTexture.active);
+        int live = Texture.Live;
+        Host.Step(3);
+        Assert.Equal(live, Texture.Live);   // each capture gives back the last one's textures
     }
 
     [Fact]
