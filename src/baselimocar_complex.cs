@@ -145,14 +145,14 @@ public class baselimocar_complex : Agent
         obj.transform.rotation = Quaternion.Euler(new Vector3(0, Random.Range(0, 360)));
 
         var noCollisionBounds = noCollisionObjs.Where(p => p != obj)
-            .Select(p => new Bounds(p.transform.localPosition, Utils1.GetBoundsByCollider(p).size));
+            .Select(p => new Bounds(p.transform.localPosition, Utils.GetBoundsByCollider(p).size));
         var hasCollid = true;
         do
         {
             obj.transform.localPosition =
-                Utils1.SquareRandomXZPosition(SpawnSize.x, SpawnSize.y, obj.transform.localPosition.y);
+                Utils.SquareRandomXZPosition(SpawnSize.x, SpawnSize.y, obj.transform.localPosition.y);
 
-            var newBounds = new Bounds(obj.transform.localPosition, Utils1.GetBoundsByCollider(obj).size);
+            var newBounds = new Bounds(obj.transform.localPosition, Utils.GetBoundsByCollider(obj).size);
             hasCollid = noCollisionBounds.Any(p => p.Intersects(newBounds));
         } while (hasCollid);   
     }

@@ -67,7 +67,7 @@ public class JobTests
         Assert.InRange(placed.Count, 3, 4);
         Assert.All(scene.Obs_Gener.Obstacles.Except(placed), o => Assert.Equal(1000, o.transform.position.z));
         Assert.All(placed, o => Assert.True(Mathf.Abs(o.transform.position.x) <= 11 && Mathf.Abs(o.transform.position.z) <= 11));
-        Assert.DoesNotContain(placed, a => placed.Any(b => a != b && Utils1.GetBoundsByCollider(a).Intersects(Utils1.GetBoundsByCollider(b))));
+        Assert.DoesNotContain(placed, a => placed.Any(b => a != b && Utils.GetBoundsByCollider(a).Intersects(Utils.GetBoundsByCollider(b))));
 
         Input.Axes["Vertical"] = 0.5f;
         Input.Axes["Horizontal"] = 0.4f;
@@ -144,7 +144,7 @@ public class JobTests
         var rest = blue.transform.position;
         Host.Step();
         Near(rest, blue.transform.position, 1e-6f);
-        Assert.True(Utils1.GetBoundsByCollider(target).Intersects(Utils1.GetBoundsByCollider(blue.gameObject)));
+        Assert.True(Utils.GetBoundsByCollider(target).Intersects(Utils.GetBoundsByCollider(blue.gameObject)));
     }
 
     [Fact]
@@ -253,12 +253,12 @@ public class JobTests
     }
 
     [Fact]
-    public void Utils1HelpsWithAreasBoundsAndSearch()
+    public void UtilsHelpsWithAreasBoundsAndSearch()
     {
         var arr = new[] { 1f, 3f, 5f, 7f };
-        Assert.Equal(2, Utils1.BinarySearch(arr, 0, 3, 5));
-        Assert.Equal(1, Utils1.BinarySearch(arr, 0, 3, 4));
-        Assert.Equal(0, Utils1.BinarySearch(arr, 0, 3, 0));
+        Assert.Equal(2, Utils.BinarySearch(arr, 0, 3, 5));
+        Assert.Equal(1, Utils.BinarySearch(arr, 0, 3, 4));
+        Assert.Equal(0, Utils.BinarySearch(arr, 0, 3, 0));
 
         Host.Clear();
         var parent = Scene.Box("Parent", Vector3.zero, new Vector3(1, 1, 1));
@@ -266,18 +266,18 @@ public class JobTests
         child.transform.parent = parent.transform;
         parent.AddComponent<Renderer>();
         child.AddComponent<Renderer>();
-        Near(new Vector3(2.5f, 0.5f, 0.5f), Utils1.GetBoundsByCollider(parent).max);
-        Near(new Vector3(-0.5f, -0.5f, -0.5f), Utils1.GetBounds(parent).min);
+        Near(new Vector3(2.5f, 0.5f, 0.5f), Utils.GetBoundsByCollider(parent).max);
+        Near(new Vector3(-0.5f, -0.5f, -0.5f), Utils.GetBounds(parent).min);
 
-        Assert.Equal(5f, Utils1.V3ToXZV2Distance(new Vector3(0, 5, 0), new Vector3(3, -2, 4)), 4);
+        Assert.Equal(5f, Utils.V3ToXZV2Distance(new Vector3(0, 5, 0), new Vector3(3, -2, 4)), 4);
         for (int i = 0; i < 100; i++)
         {
-            var p = Utils1.SquareRandomXZPosition(2, 3, 7);
+            var p = Utils.SquareRandomXZPosition(2, 3, 7);
             Assert.True(Mathf.Abs(p.x) <= 2 && Mathf.Abs(p.z) <= 3 && p.y == 7, p.ToString());
         }
 
         Gizmos.Lines.Clear();
-        Utils1.DrawRectangeArea(new Vector2(1, 1), 2, 1, Color.red);
+        Utils.DrawRectangeArea(new Vector2(1, 1), 2, 1, Color.red);
         Assert.Equal(new[] { (-1f, 2f), (-1f, 0f), (3f, 0f), (3f, 2f) }, Gizmos.Lines.Select(l => (l.from.x, l.from.z)));
         Assert.All(Gizmos.Lines, l => Assert.Equal(Color.red, l.color));
     }
