@@ -62,7 +62,7 @@ public class baselimocar : Agent
         Vector3 toward = transform.forward;
         Vector3 toTarget = (Target.localPosition - transform.localPosition);
         float angle = Mathf.Acos(Vector3.Dot(toward.normalized, toTarget.normalized));
-        angle *= (360 / 3.1415927f / 2f);
+        angle *= Mathf.Rad2Deg;
 
 
 
