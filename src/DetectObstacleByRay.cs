@@ -30,25 +30,21 @@ public class DetectObstacleByRay : MonoBehaviour
         //正方向射线
         var ray = new Ray(transform.position + Vector3.up, transform.forward);
         Debug.DrawRay(ray.origin, ray.direction * DetectDistance, Color.green);
-        RaycastHit hitRaycast;
-        haveObstacle_forward=  Physics.Raycast(ray, out hitRaycast, DetectDistance, layerMask);
+        haveObstacle_forward=  Physics.Raycast(ray, out _, DetectDistance, layerMask);
 
         //后方向射线
         var rayback = new Ray(transform.position + Vector3.up, -transform.forward);
         Debug.DrawRay(rayback.origin, rayback.direction * DetectDistance, Color.red);
-        RaycastHit hitRaycast1;
-        haveObstacle_back = Physics.Raycast(rayback, out hitRaycast1, DetectDistance, layerMask);
+        haveObstacle_back = Physics.Raycast(rayback, out _, DetectDistance, layerMask);
 
         //左方向射线
         var rayleft = new Ray(transform.position + Vector3.up,Quaternion.Euler(0, -90, 0) * transform.forward);
         Debug.DrawRay(rayleft.origin, rayleft.direction * DetectDistance, Color.blue);
-        RaycastHit hitRaycast2;
-        haveObstacle_left = Physics.Raycast(rayleft,out hitRaycast2,DetectDistance, layerMask);
+        haveObstacle_left = Physics.Raycast(rayleft,out _,DetectDistance, layerMask);
 
         //右方向射线
         var rayright = new Ray(transform.position+Vector3.up,Quaternion.Euler(0, 90, 0) * transform.forward);
         Debug.DrawRay(rayright.origin, rayright.direction * DetectDistance, Color.yellow);
-        RaycastHit hitRaycast3;
-        haveObstacle_right = Physics.Raycast(rayright,out hitRaycast3,DetectDistance,layerMask);
+        haveObstacle_right = Physics.Raycast(rayright,out _,DetectDistance,layerMask);
     }
 }

@@ -58,7 +58,6 @@ public class baselimocar : Agent
 
     {
 
-        float distanceToTarget = Vector3.Distance(transform.localPosition,Target.localPosition);
         Vector3 toward = transform.forward;
         Vector3 toTarget = (Target.localPosition - transform.localPosition);
         float angle = Mathf.Acos(Vector3.Dot(toward.normalized, toTarget.normalized));
@@ -70,7 +69,6 @@ public class baselimocar : Agent
         
         Debug.Log("angle:" + (angle / 180f).ToString());
 
-        float normalizedDistance = distanceToTarget / 18f;
 
 
         if (targetcollid)

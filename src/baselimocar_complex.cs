@@ -71,7 +71,6 @@ public class baselimocar_complex : Agent
         
         Debug.Log("angle:" + (angle / 180f).ToString());
         Debug.Log("distanceToTarget" + (distanceToTarget /18f).ToString());
-        float normalizedDistance = distanceToTarget / 18f;
 
         
         if (targetcollid)

@@ -85,7 +85,6 @@ public class blue_car : MonoBehaviour
         float angle = Vector3.SignedAngle(limocar.transform.forward, -to, Vector3.up);
 
 
-        float distance = Vector3.Distance(limocar.transform.position, position);
         if (Mathf.Abs(angle) > 0f)
         {
             Trun2Target(angle);

@@ -48,7 +48,6 @@ public class dynamiccar : MonoBehaviour
         float angle = Vector3.SignedAngle(limocar.transform.forward, -to , Vector3.up);
         
 
-        float distance = Vector3.Distance(limocar.transform.position, position);
         if (Mathf.Abs(angle) > 5f)
         {
             Trun2Target(angle);
