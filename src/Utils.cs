@@ -8,7 +8,7 @@ public static partial class Utils
     /// <param name="center"></param>
     /// <param name="xSize"></param>
     /// <param name="ySize"></param>
-    public static void DrawRectangeArea(Vector2 center, float xSize, float ySize, Color color)
+    public static void DrawRectangleArea(Vector2 center, float xSize, float ySize, Color color)
     {
         Gizmos.color = color;
         Gizmos.DrawLine(new Vector3(center.x - xSize, 0, center.y + ySize), new Vector3(center.x - xSize, 0, center.y - ySize));
@@ -17,9 +17,9 @@ public static partial class Utils
         Gizmos.DrawLine(new Vector3(center.x + xSize, 0, center.y + ySize), new Vector3(center.x - xSize, 0, center.y + ySize));
     }
 
-    public static void DrawRectangeArea(float xSize, float ySize, Color color)
+    public static void DrawRectangleArea(float xSize, float ySize, Color color)
     {
-        Utils.DrawRectangeArea(Vector2.zero, xSize, ySize, color);
+        Utils.DrawRectangleArea(Vector2.zero, xSize, ySize, color);
     }
 
     /// <summary>
@@ -29,7 +29,7 @@ public static partial class Utils
     /// <param name="color"></param>
     public static void DrawSquareArea(float size, Color color)
     {
-        Utils.DrawRectangeArea(Vector2.zero, size, size, color);
+        Utils.DrawRectangleArea(Vector2.zero, size, size, color);
     }
 
 

@@ -29,17 +29,17 @@ public class blue_car : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float distan = Vector3.Distance(limocar.transform.position, Target[i]);
-        Debug.Log("distancexxxxxxxxxxxxxxxxxxxxxxxx"+ distan.ToString());
-        Move2Positon(Target[i]);
+        float distance = Vector3.Distance(limocar.transform.position, Target[i]);
+        Debug.Log("distancexxxxxxxxxxxxxxxxxxxxxxxx"+ distance.ToString());
+        Move2Position(Target[i]);
 
-        if (distan < 0.5f)
+        if (distance < 0.5f)
         {   i++;
             
            
         }
 
-        Debug.Log("reach999999999999999999999999999999999:" + distan.ToString());
+        Debug.Log("reach999999999999999999999999999999999:" + distance.ToString());
 
         if(targetcollid)
         {
@@ -75,7 +75,7 @@ public class blue_car : MonoBehaviour
     }
     
 
-   void Move2Positon(Vector3 position)
+   void Move2Position(Vector3 position)
     {
 
 
@@ -87,7 +87,7 @@ public class blue_car : MonoBehaviour
 
         if (Mathf.Abs(angle) > 0f)
         {
-            Trun2Target(angle);
+            Turn2Target(angle);
             Debug.Log("6666666666666666666666" + angle.ToString());
 
         }
@@ -97,7 +97,7 @@ public class blue_car : MonoBehaviour
         }
 
         //转身到目标角
-        void Trun2Target(float angle)
+        void Turn2Target(float angle)
         {
 
 

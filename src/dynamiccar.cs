@@ -23,11 +23,11 @@ public class dynamiccar : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float distan = Vector3.Distance(limocar.transform.position, Target[i]);
-        Debug.Log("distancexxxxxxxxxxxxxxxxxxxxxxxx"+ distan.ToString());
-        Move2Positon(Target[i]);
+        float distance = Vector3.Distance(limocar.transform.position, Target[i]);
+        Debug.Log("distancexxxxxxxxxxxxxxxxxxxxxxxx"+ distance.ToString());
+        Move2Position(Target[i]);
 
-        if (distan < 1.5f)
+        if (distance < 1.5f)
         {   i++;
             
            
@@ -38,7 +38,7 @@ public class dynamiccar : MonoBehaviour
 
     }
 
-    void Move2Positon(Vector3 position)
+    void Move2Position(Vector3 position)
     {
         
 
@@ -50,7 +50,7 @@ public class dynamiccar : MonoBehaviour
 
         if (Mathf.Abs(angle) > 5f)
         {
-            Trun2Target(angle);
+            Turn2Target(angle);
             Debug.Log("6666666666666666666666"+angle.ToString());
 
         }
@@ -60,7 +60,7 @@ public class dynamiccar : MonoBehaviour
         }
 
         //转身到目标角
-        void Trun2Target(float angle)
+        void Turn2Target(float angle)
         {   
            
 

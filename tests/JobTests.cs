@@ -277,7 +277,7 @@ public class JobTests
         }
 
         Gizmos.Lines.Clear();
-        Utils.DrawRectangeArea(new Vector2(1, 1), 2, 1, Color.red);
+        Utils.DrawRectangleArea(new Vector2(1, 1), 2, 1, Color.red);
         Assert.Equal(new[] { (-1f, 2f), (-1f, 0f), (3f, 0f), (3f, 2f) }, Gizmos.Lines.Select(l => (l.from.x, l.from.z)));
         Assert.All(Gizmos.Lines, l => Assert.Equal(Color.red, l.color));
     }
