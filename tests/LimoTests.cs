@@ -7,7 +7,7 @@ using Xunit;
 // the scene and the scripts' static flags are shared: one test at a time
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class JobTests
+public class LimoTests
 {
     static void Near(Vector3 expected, Vector3 actual, float within = 1e-3f) =>
         Assert.True(Vector3.Distance(expected, actual) < within, $"{expected} != {actual}");
